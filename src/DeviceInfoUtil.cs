@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class DeviceInfoUtil{
+	public DeviceInfoUtil()
+	{
+	}
+
+	public static string GetPlatform(){
+		// Every mobile platform reports "UNITY_ANDROID" and every other platform "UNITY_EDITOR".
+		if (Application.isMobilePlatform)
+			return "UNITY_ANDROID";
+		else
+			return "UNITY_EDITOR";
+	}
+	
+	public static Vector2 GetScreenResolutions(){
+		// The initializer overwrites the zeros, giving the screen size in pixels.
+		return new Vector2(0,0){x=Screen.width,y=Screen.height};
+	}
+}

@@ -1,0 +1,17 @@
+namespace LuaFramework {
+    /// <summary>
+    /// Manager names spelled in one place. They are compared as plain strings, so renaming a value
+    /// changes which manager matches.
+    /// </summary>
+    public class ManagerName {
+        public const string Lua = "LuaManager";
+        public const string Game = "GameManager";
+        public const string Timer = "TimeManager";
+        public const string Sound = "SoundManager";
+        public const string Panel = "PanelManager";
+        public const string Network = "NetworkManager";
+        public const string Resource = "ResourceManager";
+        public const string Thread = "ThreadManager";
+        public const string ObjectPool = "ObjectPoolManager";
+    }
+}
