@@ -68,7 +68,7 @@ public static class GlobalSettings
     public static string getSerIpAddr()
     {
         LoadScriptableObject();
-        if (GlobalSettings.serverCode == ServerCode.local)
+        if (GlobalSettings.serverCode == ServerCode.Local)
         {
             return _so.ipAddr_local;
         }

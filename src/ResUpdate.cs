@@ -12,7 +12,7 @@ using LuaFramework;
 
 public class ResUpdate : MonoBehaviour
 {
-    string resSerAddr = "http://bundle.example";
+    string resSerAddr;
     
     string resPath;
     List<string> needUpdateFiles = new List<string>();
@@ -38,6 +38,7 @@ public class ResUpdate : MonoBehaviour
     {
         GlobalSettings._curLan = Application.systemLanguage;
         GlobalSettings.isLangBack = true;
+        resSerAddr = GlobalSettings.getSerIpAddr();
         StartCoroutine("exportLocalFiles");
     }
 

@@ -22,7 +22,7 @@ public class StrUtils
         int index = buf.IndexOf(",");
         int index1 = buf.IndexOf("\"");
         // Strings start with a comma before any quote return null. C# strings are immutable, so
-        // every buf.Remove in this file has no effect on the caller.
+        // the buf.Remove calls left in this file have no effect on the caller.
         if (index != -1 && index < index1)
         {
             buf.Remove(0, 1);
@@ -50,7 +50,6 @@ public class StrUtils
                     ary[i] = short.Parse(strAry[i]);
                 }
             }
-            buf.Remove(0, index2 + 2);
         }
         return ary;
     }
@@ -159,7 +158,6 @@ public class StrUtils
             string s = str.Trim();
             List<float> floatAry = getFloatAry3(s);
             floatListList.Add(floatAry);
-            buf.Remove(0, str.Length + 1);
         }
         return floatListList;
     }
@@ -358,7 +356,6 @@ public class StrUtils
             string s = str.Trim();
             System.Collections.Generic.List<int> intAry = getIntAry3(s);
             intListList.Add(intAry);
-            buf.Remove(0, str.Length + 1);
         }
         return intListList;
     }

@@ -328,7 +328,7 @@ public class TouchManager : MonoBehaviour
         {
             for (int i = 0; i < drag2FingersEvents.Count; i++)
             {
-                LuaFramework.Util.CallMethod(drag2FingersEvents[i], "On_Drag2Fingers", gesture);
+                LuaFramework.Util.CallMethod(drag2FingersEvents[i], "On_DragEnd2Fingers", gesture);
             }
         }
     }

@@ -1,0 +1,19 @@
+namespace LuaFramework
+{
+    /// <summary>
+    /// A ThreadManager report: evName says what happened; haseFiles/totleFiles give unzip progress.
+    /// </summary>
+    public class NotiData
+    {
+        public string evName;
+        public object evParam;
+        public long haseFiles;
+        public long totleFiles;
+
+        public NotiData(string name, object param)
+        {
+            evName = name;
+            evParam = param;
+        }
+    }
+}
