@@ -30,11 +30,6 @@ public class Facade
         foreach (string name in commandName) m_commandMap.Remove(name);
     }
 
-    public bool HasCommand(string commandName)
-    {
-        return m_commandMap.ContainsKey(commandName);
-    }
-
     /// <summary>
     /// A new command of the registered type executes the message; unregistered names do nothing.
     /// </summary>

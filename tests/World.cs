@@ -25,6 +25,8 @@ static class World
         Application.isEditor = !device;
         Application.isMobilePlatform = device;
         Application.systemLanguage = SystemLanguage.English;
+        Screen.width = 750;
+        Screen.height = 1334;
         LuaConst.luaDir = Application.dataPath + "/LuaFramework/Lua";
         LuaConst.luaResDir = Application.persistentDataPath + "/Android/Lua";
         SetStatic(typeof(GlobalSettings), "_so", null);

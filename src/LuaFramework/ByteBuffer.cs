@@ -14,11 +14,6 @@ namespace LuaFramework
             this.data = data;
         }
 
-        public byte[] ToBytes()
-        {
-            return data;
-        }
-
         /// <summary>
         /// The bytes as a Lua string.
         /// </summary>
