@@ -18,7 +18,7 @@ namespace DG.Tweening
         public bool IsComplete() { return complete; }
 
         // A tween is active until it completes or is killed.
-        public bool IsActive() { return !complete && !killed; }
+        internal bool IsActive() { return !complete && !killed; }
 
         // Kill(false) leaves the target where it is; Kill(true) first jumps to the end and completes.
         public void Kill(bool complete = false)

@@ -10,7 +10,6 @@ namespace HedgehogTeam.EasyTouch
     {
         public int touchCount;
         public GameObject pickedObject;
-        public Vector2 position;
     }
 
     public class EasyTouch

@@ -245,11 +245,6 @@ return H";
             CallHelper("addpath", 0, fullPath);
         }
 
-        public void DoString(string chunk, string chunkName = "LuaState.DoString")
-        {
-            Run(System.Text.Encoding.UTF8.GetBytes(chunk), chunkName);
-        }
-
         // Finds the file under the search paths (or as given), then runs it.
         public void DoFile(string fileName)
         {

@@ -112,16 +112,8 @@ namespace UnityEngine
         internal static void Forget() { values = null; }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out string v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
-        public static void SetString(string key, string value) => Values[key] = value;
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

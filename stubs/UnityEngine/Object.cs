@@ -38,15 +38,9 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent)
         {
             if (original is GameObject go) return Cloner.Clone(go, parent, out _);
-            if (original is Component c)
-            {
-                Cloner.Clone(c.gameObject, parent, out Dictionary<Object, Object> map);
-                return map[c];
-            }
-            Object copy = (Object)original.MemberwiseClone();
-            copy.name = original.name + "(Clone)";
-            EngineHost.assets.Add(copy);
-            return copy;
+            Component c = (Component)original;
+            Cloner.Clone(c.gameObject, parent, out Dictionary<Object, Object> map);
+            return map[c];
         }
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
@@ -72,7 +66,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
             EngineHost.gameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
@@ -135,7 +128,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.components).OfType<T>().ToArray();
@@ -182,13 +174,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
         internal virtual void DestroyComponent()
         {
@@ -252,7 +240,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in EngineHost.coroutines) if (co.owner == this) co.done = true;
         }
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -80,12 +80,11 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         float? aspectRatio;
         public float aspect { get { return aspectRatio ?? (float)Screen.width / Screen.height; } set { aspectRatio = value; } }
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
     }
 
     public static class Gizmos
     {
-        public static Color color = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) => EngineHost.gizmoLines.Add(new KeyValuePair<Vector3, Vector3>(from, to));
     }
 

@@ -167,7 +167,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
     }
 
     /// <summary>The setters are the host's: it sets them before the first frame.</summary>
@@ -186,21 +185,20 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width, height, refreshRate;
+        public int width, height;
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
     }
 
     public static class Input
     {
         public static Vector3 mousePosition => EngineHost.mousePosition;
         public static bool GetKey(KeyCode key) => EngineHost.keys.Contains(key);
-        public static bool GetMouseButton(int button) => EngineHost.keys.Contains(KeyCode.Mouse0 + button);
     }
 
     public static class Debug
@@ -216,8 +214,6 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Write("Exception: " + e);
