@@ -2,13 +2,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using LuaInterface;
 
-// A button that hands click, press and release to a C# delegate and to a Lua function, both with
-// the button's gameObject.
+// A button that hands a click to its C# delegate, and click, press and release to Lua functions, each
+// with the button's gameObject.
 public class UIButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
 {
     public VoidDelegate onClick;
-    public VoidDelegate onDown;
-    public VoidDelegate onUp;
     LuaFunction onLuaClick;
     LuaFunction onLuaPointerDown;
     LuaFunction onLuaRelease;
@@ -37,13 +35,11 @@ public class UIButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (onDown != null) onDown(gameObject);
         if (onLuaPointerDown != null) onLuaPointerDown.Call(gameObject);
     }
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (onUp != null) onUp(gameObject);
         if (onLuaRelease != null) onLuaRelease.Call(gameObject);
     }
 

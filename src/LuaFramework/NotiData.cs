@@ -6,14 +6,12 @@ namespace LuaFramework
     public class NotiData
     {
         public string evName;
-        public object evParam;
         public long haseFiles;
         public long totleFiles;
 
-        public NotiData(string name, object param)
+        public NotiData(string name)
         {
             evName = name;
-            evParam = param;
         }
     }
 }

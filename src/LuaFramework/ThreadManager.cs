@@ -41,7 +41,7 @@ namespace LuaFramework
             {
                 ZipHelper.UnZip(new MemoryStream(ev.zipData), (string)ev.evParams[0], (string)ev.evParams[1], (done, total) =>
                 {
-                    NotiData data = new NotiData(NotiConst.UPDATE_UPZIPED_PROGRESS, null);
+                    NotiData data = new NotiData(NotiConst.UPDATE_UPZIPED_PROGRESS);
                     data.haseFiles = done;
                     data.totleFiles = total;
                     Post(() => func(data));
@@ -51,7 +51,7 @@ namespace LuaFramework
             {
                 Post(() => Debug.LogError("unzip failed: " + e));
             }
-            Post(() => func(new NotiData(NotiConst.UPDATE_UPZIPED, null)));
+            Post(() => func(new NotiData(NotiConst.UPDATE_UPZIPED)));
         }
 
         void Update()

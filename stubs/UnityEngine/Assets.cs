@@ -12,7 +12,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         /// <summary>HOST SURFACE: an asset made from a file's bytes.</summary>
         public TextAsset(byte[] bytes) { data = bytes; }

@@ -125,7 +125,6 @@ namespace UnityEngine
         public bool loop = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Animation : Behaviour
@@ -133,7 +132,6 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public bool isPlaying { get; private set; }
         public bool Play() { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public static class RectTransformUtility

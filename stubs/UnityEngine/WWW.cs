@@ -17,18 +17,16 @@ namespace UnityEngine
         public WWW(string url) : this(url, null) { }
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
-            Task.Run(() => Fetch(postData));
+            Task.Run(() => Fetch(url, postData));
         }
 
-        public string url { get; private set; }
         public bool isDone => done;
         public string error => done ? failure : null;
         public byte[] bytes => done ? data : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => !done;
 
-        async Task Fetch(byte[] postData)
+        async Task Fetch(string url, byte[] postData)
         {
             try
             {
