@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DG.Tweening.Plugins.Options;
 using LuaFramework;
 using UnityEngine;
@@ -42,20 +43,24 @@ public class LuaTests
         LuaRun.Start(@"function T.f(o)
   local r = {}
   for _, f in ipairs({function() return System.Guid.New('nope') end, function() o:StartFicker(1) end,
-      function() return FlickerObj.speed end, function() o.speed = 'x' end, function() GlobalSettings.serverCode = 1 end}) do
+      function() return FlickerObj.speed end, function() o.speed = 'x' end, function() GlobalSettings.serverCode = 1 end,
+      function() return UnityEngine.GameObject.New(1, 2) end}) do
     local ok, e = pcall(f)
     r[#r + 1] = tostring(ok) .. ' ' .. e
   end
-  return table.unpack(r)
+  return NoSuchClass, UnityEngine.NoSuchClass, table.unpack(r)
 end");
         object[] r = LuaRun.Call("f", new GameObject().AddComponent<FlickerObj>());
-        Assert.Equal(5, r.Length);
+        Assert.Equal(new object[] { null, null }, r.Take(2));
+        r = r.Skip(2).ToArray();
+        Assert.Equal(6, r.Length);
         Assert.All(r, e => Assert.StartsWith("false ", (string)e));
         Assert.Contains("Guid", (string)r[0]);
         Assert.Contains("no overload for method takes '2' arguments", (string)r[1]);
         Assert.Contains("attempt to index speed on a nil value", (string)r[2]);
         Assert.Contains("bad argument #2 (number expected", (string)r[3]);
         Assert.Contains("serverCode is read-only", (string)r[4]);
+        Assert.Contains("invalid arguments to method: UnityEngine.GameObject..ctor", (string)r[5]);
     }
     [Fact]
     public void FilterHelperFromLua()
@@ -81,7 +86,7 @@ end");
   o.speed, o.minScale, o.isAutoStart = 0.5, 0.5, false
   o.maxScale = o.maxScale + 1
   o:StopFicker()
-  return o == p, o == o, o.speed
+  return o == p, o.gameObject:GetComponent(typeof(FlickerObj)) == o, o.speed
 end
 function T.g(o) o:StartFicker() end");
         FlickerObj o = new GameObject("o").AddComponent<FlickerObj>();

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using LuaFramework;
-using LuaInterface;
 using UnityEngine;
 using Xunit;
 
@@ -21,17 +20,18 @@ public class PlatformTests
     [Fact]
     public void AndroidCallsReachTheActivityOnlyOnTheDeviceAndExitQuits()
     {
-        World.Start();
-        ThirdPluginMgr m = Mgr();
-        m.ELTAVOGooglePayJava("s1", "gems", "o1", "sku1");
-        Assert.False(m.PlayAds());
-        Assert.Equal(new[] { "AndroidJava currentActivity.GooglePay(s1, gems, o1, sku1)", "AndroidJava currentActivity.showLanmei()" }, JavaCalls());
+        LuaRig.Start(@"function T.pay() local m = ThirdPluginMgr.M_Instance
+  m:ELTAVOGooglePayJava('s1', 'gems', 'o1', 'sku1') m:playHuoxingAd(2) return m:PlayAds() end
+function T.exit() ThirdPluginMgr.M_Instance:exitGame() end");
+        Mgr();
+        Assert.Equal(false, Util.CallMethod("T", "pay")[0]);
+        Assert.Equal(new[] { "AndroidJava currentActivity.GooglePay(s1, gems, o1, sku1)", "AndroidJava currentActivity.openAd(2)",
+            "AndroidJava currentActivity.showLanmei()" }, JavaCalls());
         EngineHost.log.Clear();
         Application.platform = RuntimePlatform.LinuxEditor;
-        m.ELTAVOGooglePayJava("s1", "gems", "o1", "sku1");
-        m.playHuoxingAd(2);
+        Assert.Equal(false, Util.CallMethod("T", "pay")[0]);
         Assert.Empty(JavaCalls());
-        m.exitGame();
+        Util.CallMethod("T", "exit");
         Assert.True(EngineHost.quitRequested);
     }
 
@@ -67,10 +67,10 @@ public class PlatformTests
         // Replies "re:" + the decoded body, base64 again; /fail answers 404.
         using LocalServer server = new LocalServer(r => r.Url.AbsolutePath == "/fail" ? null : Encoding.UTF8.GetBytes(Convert.ToBase64String(
             Encoding.UTF8.GetBytes("re:" + Encoding.UTF8.GetString(Convert.FromBase64String(new StreamReader(r.InputStream).ReadToEnd()))))));
-        LuaRig.Start("function T.n() return #L end");
+        LuaRig.Start(@"function T.n() return #L end
+function T.push(url, tag) TEPHPClient.getInstance():pushPHPRequestToQuene(TEPHPRequest.New(tag .. tag, url, T.f(tag))) end");
         TEPHPClient php = TEPHPClient.getInstance();
-        void Push(string path, string tag) =>
-            php.pushPHPRequestToQuene(new TEPHPRequest(new LuaByteBuffer(Encoding.UTF8.GetBytes(tag + tag)), server.Url + path, LuaRig.F(tag)));
+        void Push(string path, string tag) => Util.CallMethod("T", "push", server.Url + path, tag);
         void Wait(int n) => World.FramesUntil(() => Convert.ToInt32(Util.CallMethod("T", "n")[0]) == n);
 
         Push("/a", "a");

@@ -135,7 +135,7 @@ public class ResUpdateTests
         Boot();
         World.FramesUntil(() => Time.time > 4f);
         Assert.False(InMain());
-        World.FramesUntil(InMain, 20);
+        Until(InMain);
         Assert.Contains(EngineHost.log, l => l.Contains("unzip failed"));
         Assert.Contains("-----update failed", EngineHost.log);
     }

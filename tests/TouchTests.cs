@@ -1,5 +1,6 @@
 using System.Linq;
 using HedgehogTeam.EasyTouch;
+using LuaFramework;
 using UnityEngine;
 using Xunit;
 
@@ -10,14 +11,15 @@ public class TouchTests
     {
         LuaRig.Start(@"local function mod(n) return setmetatable({}, {__index = function(_, k)
     return function(g) L[#L + 1] = n .. '.' .. k .. g.touchCount end end}) end
-A = mod('A') B = mod('B')");
+A = mod('A') B = mod('B')
+function T.listen(name, module) TouchManager.instance[name](TouchManager.instance, module) end");
         return new GameObject("touch").AddComponent<TouchManager>();
     }
 
-    // Calls <verb><kind>EventListener(module) for each kind.
-    static void Listen(TouchManager tm, string verb, string module, string kinds = "Touch 2Fingers Pinch LongTap SampleTap")
+    // Calls TouchManager.instance:<verb><kind>EventListener(module) from Lua for each kind.
+    static void Listen(string verb, string module, string kinds = "Touch 2Fingers Pinch LongTap SampleTap")
     {
-        foreach (string k in kinds.Split(' ')) typeof(TouchManager).GetMethod(verb + k + "EventListener").Invoke(tm, new object[] { module });
+        foreach (string k in kinds.Split(' ')) Util.CallMethod("T", "listen", verb + k + "EventListener", module);
     }
 
     static void Raise(string events, int fingers, GameObject picked)
@@ -30,8 +32,8 @@ A = mod('A') B = mod('B')");
     public void EachListenerKindGetsItsEvents()
     {
         TouchManager tm = Rig();
-        Listen(tm, "add", "A", "Touch Touch Pinch SampleTap");
-        Listen(tm, "add", "B", "2Fingers LongTap");
+        Listen("add", "A", "Touch Touch Pinch SampleTap");
+        Listen("add", "B", "2Fingers LongTap");
         string[] got = ("A.TouchStart A.TouchDown A.TouchUp A.DragStart A.Drag A.DragEnd B.TouchStart2Fingers B.Cancel2Fingers "
             + "B.DragStart2Fingers B.Drag2Fingers B.DragEnd2Fingers A.PinchIn A.PinchOut A.PinchEnd B.LongTapStart B.LongTapEnd A.SimpleTap").Split(' ');
         Raise(string.Join(" ", got.Select(e => e.Substring(2))), 1, tm.gameObject);
@@ -42,7 +44,7 @@ A = mod('A') B = mod('B')");
     public void MoreFingersOrAnotherPickedObjectAreSkipped()
     {
         TouchManager tm = Rig();
-        Listen(tm, "add", "A", "Touch LongTap 2Fingers");
+        Listen("add", "A", "Touch LongTap 2Fingers");
         Raise("TouchStart TouchDown TouchUp DragStart Drag DragEnd LongTapStart LongTapEnd", 2, tm.gameObject);
         Assert.Equal("", LuaRig.Log());
         Raise("TouchDown Drag Drag2Fingers TouchUp", 1, new GameObject("other"));
@@ -53,9 +55,9 @@ A = mod('A') B = mod('B')");
     public void RemovedListenersAndADisabledManagerGetNothing()
     {
         TouchManager tm = Rig();
-        Listen(tm, "add", "A");
-        Listen(tm, "add", "B", "Touch");
-        Listen(tm, "remove", "A");
+        Listen("add", "A");
+        Listen("add", "B", "Touch");
+        Listen("remove", "A");
         Raise("TouchUp DragEnd2Fingers PinchEnd LongTapEnd SimpleTap", 1, tm.gameObject);
         Assert.Equal("B.On_TouchUp1", LuaRig.Log());
         tm.enabled = false;

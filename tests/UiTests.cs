@@ -41,13 +41,12 @@ public class UiTests
     [Fact]
     public void LuaCallbacksOfButtonsAndInputField()
     {
-        LuaRig.Start();
-        GameObject go = Ui("btn", typeof(UIButton), typeof(JumpBtn), typeof(InputField));
-        LuaFuncUtil.AddUIButtonOnclick(go, LuaRig.F("click"));
-        LuaFuncUtil.AddUIButtonOnPress(go, LuaRig.F("down"));
-        LuaFuncUtil.AddUIButtonOnRelease(go, LuaRig.F("up"));
-        LuaFuncUtil.AddJumpButtonOnPress(go, LuaRig.F("jump"));
-        LuaFuncUtil.SetInputEndEditListener(go, LuaRig.F("edit"));
+        LuaRig.Start(@"function T.make() local go, U = UnityEngine.GameObject.New('btn'), LuaFuncUtil
+  for _, c in ipairs({UIButton, JumpBtn, UnityEngine.UI.InputField}) do go:AddComponent(typeof(c)) end
+  U.AddUIButtonOnclick(go, T.f('click')) U.AddUIButtonOnPress(go, T.f('down')) U.AddUIButtonOnRelease(go, T.f('up'))
+  U.AddJumpButtonOnPress(go, T.f('jump')) U.SetInputEndEditListener(go, T.f('edit'))
+  return go end");
+        GameObject go = (GameObject)Util.CallMethod("T", "make")[0];
         PointerEventData p = new PointerEventData(null);
         ExecuteEvents.Execute(go, p, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(go, p, ExecuteEvents.pointerUpHandler);

@@ -16,19 +16,42 @@ namespace LuaInterface
 
         // Helpers in Lua: the error-marker wrapper and the class tables' metamethods.
         const string Boot = @"
-local MARK, gc, ridx, rnewidx, eq, tostr = ...
+local MARK, gc, ridx, rnewidx, eq, tostr, lookup, sidx, snewidx = ...
 local error, rawget, rawset, setmetatable, type = error, rawget, rawset, setmetatable, type
 local function chk(a, ...) if a == MARK then error((...), 2) end return a, ... end
 local function wrap(f) return function(...) return chk(f(...)) end end
 ridx, rnewidx, eq, tostr = wrap(ridx), wrap(rnewidx), wrap(eq), wrap(tostr)
+lookup, sidx, snewidx = wrap(lookup), wrap(sidx), wrap(snewidx)
 local H = {wrap = wrap}
 H.object = {__index = ridx, __newindex = rnewidx, __eq = eq, __tostring = tostr, __gc = gc}
 H.cache = setmetatable({}, {__mode = 'v'})
+H.types = setmetatable({}, {__mode = 'k'})   -- class table -> System.Type
+-- An unset name in _G or a namespace table resolves to the C# type (or namespace) of that full name.
+local names = setmetatable({}, {__mode = 'k'})
+local space = {}
+function space.__index(t, k)
+  if type(k) ~= 'string' then return nil end
+  local full = names[t] and names[t] .. '.' .. k or k
+  local v = lookup(full)
+  if not v then return nil end
+  if v == true then
+    v = setmetatable({}, space); names[v] = full
+  else
+    local T = v
+    v = setmetatable({}, {__index = function(_, k) return sidx(T, k) end, __newindex = function(_, k, x) snewidx(T, k, x) end})
+    H.types[v] = T
+  end
+  rawset(t, k, v)
+  return v
+end
+setmetatable(_G, space)
+function typeof(c) return H.types[c] end
 function H.path(name)
-  local t = _G
+  local t, full = _G
   for k in name:gmatch('[^.]+') do
+    full = full and full .. '.' .. k or k
     local n = rawget(t, k)
-    if n == nil then n = {}; rawset(t, k, n) end
+    if n == nil then n = setmetatable({}, space); names[n] = full; rawset(t, k, n) end
     t = n
   end
   return t
@@ -59,8 +82,9 @@ local function findset(c, k)
     c = rawget(c, '.base')
   end
 end
-function H.class(C, gets, sets, base)
+function H.class(C, gets, sets, base, T)
   rawset(C, '.get', gets); rawset(C, '.set', sets); rawset(C, '.base', base)
+  if T then H.types[C] = T end
   C.__gc = gc
   C.__index = function(o, k)
     local v, g = find(C, k)
@@ -114,7 +138,10 @@ return H";
             Push(ToLua.NewIndex, false);
             Push(ToLua.Eq, false);
             Push(ToLua.op_ToString, false);
-            L.Call(6, 1);
+            Push(ToLua.Lookup, false);
+            Push(ToLua.StaticIndex, false);
+            Push(ToLua.StaticNewIndex, false);
+            L.Call(9, 1);
             helpers = L.Ref(KL.LuaRegistry.Index);
             objectMeta = RefField("object");
             cache = RefField("cache");
@@ -196,6 +223,7 @@ return H";
             L.PushCopy(classTop);
             classes[classType] = L.Ref(KL.LuaRegistry.Index);
             metas.Clear();
+            ToLua.Push(L.Handle, classType);
             EndStaticLibs();
         }
 
@@ -209,10 +237,10 @@ return H";
         {
             PushHelper("class");
             L.Insert(classTop);
-            PCall(4, 0);
+            PCall(L.GetTop() - classTop, 0);
         }
 
-        // Stack while registering: class table, getters, setters, base class table (or nil).
+        // Stack while registering: class table, getters, setters, base class table (or nil), then the type.
         void BeginTable(string path)
         {
             CallHelper("path", 1, path);

@@ -15,6 +15,7 @@ namespace LuaInterface
     {
         const int Magic = 0x70E1A0B1;
         static readonly Dictionary<(Type, string), MemberInfo[]> members = new Dictionary<(Type, string), MemberInfo[]>();
+        static readonly Dictionary<Assembly, HashSet<string>> namespaces = new Dictionary<Assembly, HashSet<string>>();
 
         internal static LuaException ArgError(IntPtr L, int pos, string expected)
         {
@@ -240,8 +241,11 @@ namespace LuaInterface
             return ms;
         }
 
-        static LuaException NoMember(object o, string k) =>
-            new LuaException(string.Format("field or property {0} does not exist in {1}", k, o.GetType().FullName));
+        static LuaException NoMember(Type t, string k) =>
+            new LuaException(string.Format("field or property {0} does not exist in {1}", k, t.FullName));
+
+        static bool IsStatic(MemberInfo m) =>
+            m is FieldInfo f ? f.IsStatic : m is PropertyInfo p ? p.GetMethod?.IsStatic == true : ((MethodInfo)m).IsStatic;
 
         // __index by reflection: property or field value, or a function calling the method.
         internal static int Index(IntPtr L)
@@ -250,33 +254,89 @@ namespace LuaInterface
             string k = LuaDLL.lua_tostring(L, 2);
             if (o == null || k == null) throw new LuaException("attempt to index " + k + " on a nil value");
             MemberInfo[] ms = Members(o.GetType(), k);
-            if (ms.Length == 0) throw NoMember(o, k);
-            if (ms[0] is PropertyInfo p) Push(L, p.GetValue(o));
-            else if (ms[0] is FieldInfo f)
+            if (ms.Length == 0) throw NoMember(o.GetType(), k);
+            Get(L, o, o.GetType(), k, ms[0]);
+            return 1;
+        }
+
+        static void Get(IntPtr L, object o, Type t, string k, MemberInfo m)
+        {
+            if (m is PropertyInfo p) Push(L, p.GetValue(o));
+            else if (m is FieldInfo f)
             {
                 object v = f.GetValue(o);
                 if (v is byte[] b && f.IsDefined(typeof(LuaByteBufferAttribute))) v = new LuaByteBuffer(b);
                 Push(L, v);
             }
-            else PushMethod(L, o.GetType(), k, ms.Cast<MethodInfo>().ToArray());
-            return 1;
+            else PushMethod(L, t, k, Members(t, k).Cast<MethodBase>().ToArray());
         }
 
         internal static int NewIndex(IntPtr L)
         {
-            object o = ToObject(L, 1), v;
+            object o = ToObject(L, 1);
             string k = LuaDLL.lua_tostring(L, 2);
             if (o == null || k == null) throw new LuaException("attempt to index " + k + " on a nil value");
-            MemberInfo[] ms = Members(o.GetType(), k);
-            Type t = ms.Length == 0 ? null : ms[0] is PropertyInfo p ? p.PropertyType : (ms[0] as FieldInfo)?.FieldType;
-            if (t == null) throw NoMember(o, k);
-            if (!Convert(L, 3, t, true, out v)) throw ArgError(L, 3, t.FullName);
-            if (ms[0] is PropertyInfo pi) pi.SetValue(o, v);
-            else ((FieldInfo)ms[0]).SetValue(o, v);
+            Set(L, o, o.GetType(), k, Members(o.GetType(), k).FirstOrDefault());
             return 0;
         }
 
-        static void PushMethod(IntPtr L, Type t, string name, MethodInfo[] ms)
+        static void Set(IntPtr L, object o, Type owner, string k, MemberInfo m)
+        {
+            object v;
+            Type t = m is PropertyInfo p ? p.PropertyType : (m as FieldInfo)?.FieldType;
+            if (t == null) throw NoMember(owner, k);
+            if (!Convert(L, 3, t, true, out v)) throw ArgError(L, 3, t.FullName);
+            if (m is PropertyInfo pi) pi.SetValue(o, v);
+            else ((FieldInfo)m).SetValue(o, v);
+        }
+
+        // A class with no Wrap, named in a script: slot 1 is its System.Type. Static members by the same
+        // reflection as objects; New calls a matching constructor; another name is nil.
+        internal static int StaticIndex(IntPtr L)
+        {
+            Type t = (Type)ToObject(L, 1);
+            string k = LuaDLL.lua_tostring(L, 2);
+            MemberInfo m = Members(t, k).FirstOrDefault(IsStatic);
+            if (m != null) Get(L, null, t, k, m);
+            else if (k == "New") PushMethod(L, t, ConstructorInfo.ConstructorName, t.GetConstructors());
+            else LuaDLL.S(L).PushNil();
+            return 1;
+        }
+
+        internal static int StaticNewIndex(IntPtr L)
+        {
+            Type t = (Type)ToObject(L, 1);
+            string k = LuaDLL.lua_tostring(L, 2);
+            Set(L, null, t, k, Members(t, k).FirstOrDefault(IsStatic));
+            return 0;
+        }
+
+        // The type of that full name in the loaded assemblies; true when it names a namespace; else false.
+        internal static int Lookup(IntPtr L)
+        {
+            string name = LuaDLL.lua_tostring(L, 1);
+            Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
+            Type t = all.Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+            if (t != null) Push(L, t);
+            else LuaDLL.lua_pushboolean(L, all.Any(a => Namespaces(a).Contains(name)));
+            return 1;
+        }
+
+        static HashSet<string> Namespaces(Assembly a)
+        {
+            HashSet<string> set;
+            if (namespaces.TryGetValue(a, out set)) return set;
+            Type[] types;
+            try { types = a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            namespaces[a] = set = new HashSet<string>();
+            foreach (Type t in types)
+                for (string n = t.Namespace; !string.IsNullOrEmpty(n); n = n.Substring(0, Math.Max(0, n.LastIndexOf('.'))))
+                    set.Add(n);
+            return set;
+        }
+
+        static void PushMethod(IntPtr L, Type t, string name, MethodBase[] ms)
         {
             KL.Lua l = LuaDLL.S(L);
             LuaState s = LuaState.Get(L);
@@ -290,22 +350,23 @@ namespace LuaInterface
         }
 
         // Calls the first overload whose parameters all convert (self in slot 1 for instance methods).
-        static int Invoke(IntPtr L, MethodInfo[] ms, string name)
+        static int Invoke(IntPtr L, MethodBase[] ms, string name)
         {
             int n = LuaDLL.lua_gettop(L);
-            foreach (MethodInfo m in ms)
+            foreach (MethodBase m in ms)
             {
                 ParameterInfo[] ps = m.GetParameters();
-                int first = m.IsStatic ? 1 : 2;
-                object self = m.IsStatic ? null : ToObject(L, 1), v;
-                if (n - first + 1 != ps.Length || !m.IsStatic && !m.DeclaringType.IsInstanceOfType(self)) continue;
+                bool instance = !m.IsStatic && m is MethodInfo;
+                int first = instance ? 2 : 1;
+                object self = instance ? ToObject(L, 1) : null, v;
+                if (n - first + 1 != ps.Length || instance && !m.DeclaringType.IsInstanceOfType(self)) continue;
                 int i = 0;
                 while (i < ps.Length && Convert(L, first + i, ps[i].ParameterType, false, out v)) i++;
                 if (i < ps.Length) continue;
                 object[] args = new object[ps.Length];
                 for (i = 0; i < ps.Length; i++) Convert(L, first + i, ps[i].ParameterType, true, out args[i]);
-                object r = m.Invoke(self, args);
-                if (m.ReturnType == typeof(void)) return 0;
+                object r = m is ConstructorInfo c ? c.Invoke(args) : m.Invoke(self, args);
+                if (m is MethodInfo mi && mi.ReturnType == typeof(void)) return 0;
                 Push(L, r);
                 return 1;
             }

@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
         public override int GetHashCode() => instanceId;
@@ -79,6 +78,7 @@ namespace UnityEngine
         public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;

@@ -88,7 +88,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public Font font;
         public int fontSize = 14;
         public TextAnchor alignment = TextAnchor.UpperLeft;
         public bool resizeTextForBestFit;
@@ -136,8 +135,6 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
         public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 lastPosition;
 
@@ -180,7 +177,6 @@ namespace UnityEngine.UI
     public class Shadow : MonoBehaviour
     {
         public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance = new Vector2(1f, -1f);
     }
 
     public class Outline : Shadow { }
