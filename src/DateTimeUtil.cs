@@ -36,9 +36,9 @@ public class DateTimeUtil {
 	*/
 	private DateTime ConvertStringToDateTime(string timeStamp) {
 		DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-		// Appending "0000" multiplies seconds by 10,000 to get 100 ns ticks, e.g. "60" becomes
+		// Appending "0000000" multiplies seconds by 10,000,000 to get 100 ns ticks, e.g. "60" becomes
 		// 600000000 ticks, one minute.
-		long lTime = long.Parse(timeStamp+ "0000");
+		long lTime = long.Parse(timeStamp+ "0000000");
 		TimeSpan toNow = new TimeSpan(lTime);
 		return dtStart.Add(toNow);
 	}

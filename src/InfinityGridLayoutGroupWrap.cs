@@ -124,7 +124,7 @@ public class InfinityGridLayoutGroupWrap
 			o = LuaInterface.ToLua.ToObject(L, 1);
 			InfinityGridLayoutGroup obj = (InfinityGridLayoutGroup)o;
 			LuaInterface.LuaFunction ret = obj.updateChildrenCallback;
-			LuaInterface.ToLua.PushObject(L, ret);
+			LuaInterface.ToLua.Push(L, ret);
 			return 1;
 		}
 		catch (System.Exception e)

@@ -188,8 +188,8 @@ public class StaticDataManger
         open_file.initialDir = Application.dataPath + "/EditorMapData/";//默认路径 
         open_file.title = "Open Project";
         open_file.defExt = "JPG";
-        //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST|OFN_ALLOWMULTISELECT|OFN_NOCHANGEDIR
-        open_file.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000200 | 0x0008;
+        //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST|OFN_NOCHANGEDIR
+        open_file.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x0008;
 
         if (WindowDll.GetOpenFileName(open_file))
         {

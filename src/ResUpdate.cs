@@ -16,6 +16,7 @@ public class ResUpdate : MonoBehaviour
     
     string resPath;
     List<string> needUpdateFiles = new List<string>();
+    Dictionary<string, string> needUpdateMd5 = new Dictionary<string, string>();
     int needDlLen;
     int haveDlLen;
 
@@ -245,6 +246,7 @@ public class ResUpdate : MonoBehaviour
                   if (canUpdate)
                   {
                       needUpdateFiles.Add(keyValue[0]);
+                      needUpdateMd5[keyValue[0]] = keyValue[1].Trim();
                       needDlLen += int.Parse(keyValue[2]);
                   }
               }
@@ -269,7 +271,6 @@ public class ResUpdate : MonoBehaviour
               yield return new WaitForEndOfFrame();
           }
         }
-        DownLoadRes();
     }
 
     //判断相对路径是否位于数据目录之内
@@ -327,7 +328,15 @@ public class ResUpdate : MonoBehaviour
         HttpWebRequest mRequest = (HttpWebRequest)WebRequest.Create(u);
         mRequest.Method = "GET";
         mRequest.ContentType = "application/x-www-form-urlencoded";
-        HttpWebResponse wr = (HttpWebResponse)mRequest.GetResponse();
+        System.Threading.Tasks.Task<WebResponse> response = mRequest.GetResponseAsync();
+        while (!response.IsCompleted) yield return null;
+        if (response.IsFaulted)
+        {
+            Util.Log("dlError:" + filename);
+            DownLoadRes();
+            yield break;
+        }
+        HttpWebResponse wr = (HttpWebResponse)response.Result;
        
         Stream sIn = wr.GetResponseStream();
 
@@ -347,7 +356,9 @@ public class ResUpdate : MonoBehaviour
 
         while (fileDlSize < length)
         {
-            int a = sIn.Read(buffer, 0, buffer.Length);
+            System.Threading.Tasks.Task<int> read = sIn.ReadAsync(buffer, 0, buffer.Length);
+            while (!read.IsCompleted) yield return null;
+            int a = read.IsFaulted ? 0 : read.Result;
             if (a <= 0) break;
             fileDlSize += a;
             stream.Write(buffer, 0, a);        //获取数据流
@@ -374,6 +385,7 @@ public class ResUpdate : MonoBehaviour
                 dlProgressNum.text = "Resource updating...";
             }
             dlProgressSlider.value = dlP;
+            yield return null;
         }
 
         sIn.Close();     //关闭网络
@@ -384,15 +396,26 @@ public class ResUpdate : MonoBehaviour
         string unzipFilePath = Util.DataPath + filename;
         int filenameindex = unzipFilePath.LastIndexOf(extName);
         unzipFilePath = unzipFilePath.Remove(filenameindex, extName.Length);
+        //先解压到临时目录，与资源表md5一致的文件才放入数据目录
+        string tempPath = Util.DataPath + "unziptemp/";
 
         try
         {
-            CLeopardZip.ZipHelper.UnZip(stream, unzipFilePath, "ZIP_PASSWORD_PLACEHOLDER");
+            CLeopardZip.ZipHelper.UnZip(stream, tempPath, "ZIP_PASSWORD_PLACEHOLDER");
+            if (Util.md5file(tempPath + extName) == needUpdateMd5[filename])
+            {
+                File.Copy(tempPath + extName, unzipFilePath + extName, true);
+            }
+            else
+            {
+                Util.Log("md5Error:" + filename);
+            }
         }
         catch (Exception ex)
         {
             Util.Log("zipError:" + ex.ToString());
         }
+        if (Directory.Exists(tempPath)) Directory.Delete(tempPath, true);
         stream.Close();
 
         yield return new WaitForFixedUpdate();

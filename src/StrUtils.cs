@@ -29,7 +29,7 @@ public class StrUtils
             return null;
         }
 
-        int index2 = buf.IndexOf("\"", 1);
+        int index2 = buf.IndexOf("\"", index1 + 1);
         if (index1 == -1)
         {
             desc = buf;
@@ -137,7 +137,7 @@ public class StrUtils
         string[] strAry = buf.Split('|');
         for (int i = 0; i < strAry.Length; i++)
         {
-            floatAry.Add(float.Parse(strAry[i]));
+            floatAry.Add(float.Parse(strAry[i], System.Globalization.CultureInfo.InvariantCulture));
         }
         return floatAry;
     }
@@ -214,14 +214,13 @@ public class StrUtils
     {
         if (strLen(objStr) > len)
         {
-            // The search starts at 50 characters, so the shortest result is 50 characters long and
-            // the first prefix reaching len bytes is returned.
-            for (int i = 50; i < objStr.Length; i++)
+            // The longest prefix of at most len bytes is returned.
+            for (int i = 1; i <= objStr.Length; i++)
             {
                 String s = objStr.Substring(0, i);
-                if (strLen(s) >= len)
+                if (strLen(s) > len)
                 {
-                    return s;
+                    return objStr.Substring(0, i - 1);
                 }
             }
         }
@@ -293,7 +292,7 @@ public class StrUtils
         // A small amount is added before cutting digits so float error does not drop a digit, e.g.
         // 0.3 - 0.1 = 0.19999 becomes 0.20099 and prints "0.2".
         Difference += addf; //避免一些临界值的bug
-        string str = Difference.ToString();
+        string str = Difference.ToString(System.Globalization.CultureInfo.InvariantCulture);
         string[] strs = str.Split('.');
         string ret = string.Empty;
         if (strs.Length == 0)

@@ -84,14 +84,15 @@ public class TEPHPClient : MonoBehaviour {
             } else {
                 result = w.text;
             }
+            w.Dispose();
 
             try
             {
                 if (tempRequest.requestCbFun != null)
                 {
-                    // The reply body must be base64; a decode error or a Lua error is caught, so
-                    // the queue still advances.
-                    var stringBytes = Convert.FromBase64String(result);
+                    // The reply body must be base64; on a network error the callback gets 0 and the
+                    // error text. A decode error or a Lua error is logged, so the queue still advances.
+                    var stringBytes = state == 1 ? Convert.FromBase64String(result) : System.Text.Encoding.UTF8.GetBytes(result);
                     tempRequest.requestCbFun.Call(state, new LuaByteBuffer(stringBytes));
 
                 }
@@ -100,6 +101,7 @@ public class TEPHPClient : MonoBehaviour {
             {
                 result = e.ToString();
                 state = 0;
+                Debug.LogError(result);
             }
 
             // The head is removed only after its callback has run, so pushes made inside the

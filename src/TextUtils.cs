@@ -65,7 +65,7 @@ public class TextUtils : MonoBehaviour
         {
             // Shifts the result for a pivot that is not centred, since localPosition is measured
             // from the pivot.
-            x += text.preferredWidth * (0.5f - rt.pivot.x);
+            x += rt.sizeDelta.x * (0.5f - rt.pivot.x);
         }
         else
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -130,6 +131,17 @@ public class StrUtilsTests
         Assert.Equal("+0.2", StrUtils.getFloatToString(0.1f, 0.3f, 2, true));
         Assert.Equal("-0.2", StrUtils.getFloatToString(0.3f, 0.1f, 2, true));
         Assert.Equal("0", StrUtils.getFloatToString(1f, 1f, 2, true));
+        // A device whose culture writes decimals with a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)culture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Assert.Equal("0.2", StrUtils.getFloatToString(0.1f, 0.3f));
+            Assert.Equal(new List<float> { 1.5f, 2f }, StrUtils.getFloatAry3("1.5|2"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -140,11 +152,12 @@ public class StrUtilsTests
     }
 
     [Fact]
-    public void SubStrLenCutsLongTextFromFiftyCharactersOn()
+    public void SubStrLenKeepsTheLongestPrefixWithinTheByteLimit()
     {
         Assert.Equal(55, StrUtils.subStrLen(new string('a', 60), 55).Length);
-        Assert.Equal(50, StrUtils.subStrLen(new string('a', 60), 10).Length);
-        Assert.Equal("short", StrUtils.subStrLen("short", 3));
+        Assert.Equal(10, StrUtils.subStrLen(new string('a', 60), 10).Length);
+        Assert.Equal("sho", StrUtils.subStrLen("short", 3));
+        Assert.Equal("中", StrUtils.subStrLen("中文字", 4));
     }
 }
 

@@ -79,8 +79,8 @@ function T.push(url, tag) TEPHPClient.getInstance():pushPHPRequestToQuene(TEPHPR
         Assert.Equal("a 1 re:aa;b 1 re:bb", LuaRig.Log());
         Push("/fail", "c");
         Push("/d", "d");
-        Wait(1);
-        Assert.Equal("d 1 re:dd", LuaRig.Log());
+        Wait(2);
+        Assert.Equal("c 0 404 Not Found;d 1 re:dd", LuaRig.Log());
         Assert.Equal(new[] { "/a", "/b", "/fail", "/d" }, server.hits);
         Push("/e", "e");
         Push("/f", "f");

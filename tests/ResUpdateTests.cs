@@ -87,7 +87,7 @@ public class ResUpdateTests
     static void Until(Func<bool> done) => World.FramesUntil(done, 1500, 0.005f);
 
     [Fact]
-    public void FirstStartUnpacksAndUpdatesChangedAndNewFilesThenSecondStartDoesNothing()
+    public void FirstStartUnpacksAndUpdatesChangedAndNewFilesThenSecondStartFetchesOnlyWhatFailed()
     {
         string served = World.Dir("served"), dir = Path.Combine(served, "welsalor/cn/Android");
         using LocalServer server = new LocalServer(r =>
@@ -97,33 +97,46 @@ public class ResUpdateTests
         });
         World.Start(World.DataWithSettings("\"CN\"", "\"Local\"", "http://192.168.1.39", server.Url));
         string oldMain = "M = {} function M.v() return 'old' end", newMain = oldMain.Replace("old", "new"), same = "S = 1", added = "A = 1";
+        // big takes many reads; stale.zip holds another text than the list's md5; gone.zip is not served.
+        string big = Convert.ToBase64String(RandomNumberGenerator.GetBytes(1500000));
+        byte[] bigZip = Zip("big.lua", big);
         File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "packageres.zip"), Zip("Lua/Main.lua", oldMain, "Lua/same.lua", same));
         Directory.CreateDirectory(dir);
-        File.WriteAllText(dir + "/verfiles.txt", $"Lua/Main.lua|{Md5(newMain)}|40\nLua/same.lua|{Md5(same)}|5\nLua/new.lua|{Md5(added)}|5\n../out.lua|0|1\n");
+        File.WriteAllText(dir + "/verfiles.txt", $"Lua/Main.lua|{Md5(newMain)}|40\nLua/same.lua|{Md5(same)}|5\nLua/new.lua|{Md5(added)}|5\n"
+            + $"Lua/stale.lua|{Md5("T = 2")}|5\nLua/big.lua|{Md5(big)}|{bigZip.Length}\nLua/gone.lua|0|1\n../out.lua|0|1\n");
         File.WriteAllBytes(dir + "/Main.zip", Zip("Main.lua", newMain));
         File.WriteAllBytes(dir + "/new.zip", Zip("new.lua", added));
         File.WriteAllBytes(dir + "/same.zip", Zip("same.lua", "changed"));
+        File.WriteAllBytes(dir + "/stale.zip", Zip("stale.lua", "T = 1"));
+        File.WriteAllBytes(dir + "/big.zip", bigZip);
         File.WriteAllBytes(dir + "/out.zip", Zip("out.lua", "outside"));
 
         Text text = Boot();
+        Slider slider = UnityEngine.Object.FindObjectsOfType<Slider>()[0];
+        List<float> shown = new List<float>();
         Until(() => text.text == "Resource decompressing 100%");
-        Until(InMain);
+        Until(() => { shown.Add(slider.value); return InMain(); });
         World.Frames(1);
         Assert.Equal("Resource updating...", text.text);
+        Assert.Contains(shown, v => v > 0.1f && v < 0.9f);
         Assert.Equal("new", Util.CallMethod("M", "v")[0]);
         Assert.Equal(same, File.ReadAllText(Util.DataPath + "Lua/same.lua"));
         Assert.Equal(added, File.ReadAllText(Util.DataPath + "Lua/new.lua"));
-        string ver = "/welsalor/cn/Android/verfiles.txt";
-        Assert.Equal(new[] { ver, "/welsalor/cn/Android/Main.zip", "/welsalor/cn/Android/new.zip" }, server.hits);
+        Assert.Equal(Md5(big), Util.md5file(Util.DataPath + "Lua/big.lua"));
+        Assert.False(File.Exists(Util.DataPath + "Lua/stale.lua"));
+        Assert.Contains("md5Error:Lua/stale.lua", EngineHost.log);
+        string ver = "/welsalor/cn/Android/verfiles.txt", stale = "/welsalor/cn/Android/stale.zip", gone = "/welsalor/cn/Android/gone.zip";
+        Assert.Equal(new[] { ver, "/welsalor/cn/Android/Main.zip", "/welsalor/cn/Android/new.zip", stale, "/welsalor/cn/Android/big.zip", gone }, server.hits);
 
-        // Second start on the same folders: an unpack would bring back the old Main.lua and fetch it again.
+        // Second start on the same folders: an unpack would bring back the old Main.lua and fetch it again;
+        // only the rejected and the missing file are fetched again.
         EngineHost.Reset();
         World.SetStatic(typeof(AppFacade), "_instance", null);
         server.hits.Clear();
         Boot();
         Until(InMain);
         World.Frames(1);
-        Assert.Equal(new[] { ver }, server.hits);
+        Assert.Equal(new[] { ver, stale, gone }, server.hits);
         Assert.Equal("new", Util.CallMethod("M", "v")[0]);
     }
 

@@ -152,6 +152,9 @@ public class UiTests
         Assert.Equal(Color.red, line.color);
         Assert.Equal(Color.blue, line.GetComponent<Outline>().effectColor);
         Assert.Equal(new Vector3(-70, -11, 0), line.transform.localPosition);
+        text.rectTransform.pivot = new Vector2(0, 0.5f);
+        tu.CreateNewLink(text);
+        Assert.Equal(30, line.transform.localPosition.x);
 
         Text sub = Ui("Text", typeof(Text)).GetComponent<Text>();
         sub.transform.SetParent(go.transform);
