@@ -13,29 +13,28 @@ public class Bezier {
     /// </summary>
     public static Vector3[] parameterizeCPs(Vector3[] pts, int ctrlCount, float increment) {
         //在贝塞尔曲线上均摊控制点
-        var ending = 0.0f;
-        var averageingting = 0.0f;
-        var curveLengthing = curveLength(pts);
-        var averageLength = curveLengthing / (ctrlCount - 1);
-        var averagingLast = pts[1];
-        var newPosingLast = averagingLast;
+        var t = 0.0f;
+        var distSinceLast = 0.0f;
+        var averageLength = curveLength(pts) / (ctrlCount - 1);
+        var lastPos = pts[1];
+        var newPos = lastPos;
         var cps = new Vector3[ctrlCount];
         var cpCount = 0;
         cps[cpCount] = pts[1];
         cpCount++;
         // The break fires right after a slot is filled, so cpCount never indexes past cps.
-        for (ending =0.0f; ending <= 1; ending += increment) {
-            newPosingLast = Interp(pts, ending);
-            averageingting += Vector3.Distance(newPosingLast, averagingLast);
-            if (averageingting >= averageLength) {
-                cps[cpCount] = newPosingLast;
-                averageingting = 0;
+        for (t =0.0f; t <= 1; t += increment) {
+            newPos = Interp(pts, t);
+            distSinceLast += Vector3.Distance(newPos, lastPos);
+            if (distSinceLast >= averageLength) {
+                cps[cpCount] = newPos;
+                distSinceLast = 0;
                 cpCount++;
             }
             if (cpCount == cps.Length) {
                 break;
             }
-            averagingLast = newPosingLast;
+            lastPos = newPos;
         }
         // The last slot is always set to the curve end, whether or not the walk reached it.
         cps[ctrlCount - 1] = pts[pts.Length-2];
@@ -50,9 +49,8 @@ public class Bezier {
     /// </summary>
     public static Vector3[] controlPointGenerator(Vector3[] path){
 		//在首位各添加一个控制点
-        var offsetPath = path;
-        var newPath = new Vector3[offsetPath.Length + 2];
-		System.Array.Copy(offsetPath, 0, newPath, 1, offsetPath.Length);
+        var newPath = new Vector3[path.Length + 2];
+		System.Array.Copy(path, 0, newPath, 1, path.Length);
      
 		newPath[0] = newPath[1] + (newPath[1] - newPath[2]);
 		newPath[newPath.Length - 1] = newPath[newPath.Length - 2] + (newPath[newPath.Length - 2] - newPath[newPath.Length - 3]);
@@ -62,21 +60,20 @@ public class Bezier {
 
     public static float curveLength(Vector3[] pathPoints) {
         //加上连上首位两点均匀摊的控制点总共贝塞尔曲线上的总点数
-        var curveLengs = 0.0f;
-        var mPts = pathPoints;
+        var length = 0.0f;
         //开始测量路线长度
-        Vector3 nLast = Interp(mPts, 0);
+        Vector3 nLast = Interp(pathPoints, 0);
   
         // Sums 20 chords per input point, so 6 points give 120 chords.
-        int ctrlRatio = pathPoints.Length * 20;
-        for (int c=1; c<=ctrlRatio; c++) {
-            float pct = c / (float)ctrlRatio;
-            Vector3 newCurve = Interp(mPts, pct);
+        int chordCount = pathPoints.Length * 20;
+        for (int c=1; c<=chordCount; c++) {
+            float pct = c / (float)chordCount;
+            Vector3 newCurve = Interp(pathPoints, pct);
       
-            curveLengs += Vector3.Distance(nLast,newCurve);
+            length += Vector3.Distance(nLast,newCurve);
             nLast = newCurve;
         }
-        return curveLengs;
+        return length;
     }
 
     public static  Vector3 Interp(Vector3[] pts,  float t){

@@ -51,7 +51,7 @@ public class FilterHelper {
         FilterSt = ".*(" + data + ").*";
 
         // Strips the outer "(" and ")" and splits on ")|(", so "(a)|(b)" becomes the list a, b.
-        FilterStList = StaticDataManger.splitByStr(RemoveStratEnd(data, "(", ")"),")|(");
+        FilterStList = StaticDataManger.splitByStr(RemoveStartEnd(data, "(", ")"),")|(");
         SymbolStrList = new List<string>() { "~", "!", "@", "#", "$", "%", "^", "&", "*", "(", ")", "-", "+", "=", "{", "}", "[", "]", ";", ":", "'", "\"", "|", "\\", "<", ">", ",", ".", "?", "/","。","，"," "};
     }
 
@@ -77,11 +77,11 @@ public class FilterHelper {
 
         FilterSt = ".*(" + data + ").*";
 
-        FilterStList = StaticDataManger.splitByStr(RemoveStratEnd(data, "(", ")"),")|(");
+        FilterStList = StaticDataManger.splitByStr(RemoveStartEnd(data, "(", ")"),")|(");
         SymbolStrList = new List<string>() { "~", "!", "@", "#", "$", "%", "^", "&", "*", "(", ")", "-", "+", "=", "{", "}", "[", "]", ";", ":", "'", "\"", "|", "\\", "<", ">", ",", ".", "?", "/","。","，"," "};
     }
 
-    private string RemoveStratEnd(string s, string removeS,string removeE) {
+    private string RemoveStartEnd(string s, string removeS,string removeE) {
         string str = s;
         if (str.StartsWith(removeS)) {
             str = str.Remove(0, removeS.Length);

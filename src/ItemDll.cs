@@ -79,7 +79,7 @@ public class StaticDataManger
         // Keeps three decimals, truncated toward zero. 1.2345 becomes 1234 before masking.
         float val = value * 1000;
         int c = ((int)val) ^ fEnCodeKey;
-        return (float)c;
+        return c;
     }
 
     public static float DesFloatValue(float value)
@@ -90,7 +90,7 @@ public class StaticDataManger
         {
             return 0;
         }
-        float val = (float)c / 1000f;
+        float val = c / 1000f;
         return val;
     }
     //加密
@@ -145,7 +145,7 @@ public class StaticDataManger
 
     public static void SaveStrDataToFile(string path, string WriteData)
     {
-        FileStream fs = null;
+        FileStream fs;
         if (!File.Exists(path))
         {
             fs = File.Create(path);
@@ -229,14 +229,13 @@ public class StaticDataManger
     //用透视相机的话，得到在相机中距离absY y的相机画面宽和高
     public static Vector2 get3DWinSize(Camera theCamera, float distance)
     {
-        float ttgHalfFOV = theCamera.fieldOfView * 0.5f * Mathf.Deg2Rad;
-        float ttgAspRatio = theCamera.aspect;
+        float halfFOV = theCamera.fieldOfView * 0.5f * Mathf.Deg2Rad;
 
         // fieldOfView is vertical, so visible height is 2·d·tan(fov/2). With 60° and d = 10 that
         // is about 11.55, and width is height times aspect.
-        float ttgCamHeitToAbsY = distance * Mathf.Tan(ttgHalfFOV);
-        float ttgCamWidToAbsY = ttgCamHeitToAbsY * ttgAspRatio;
-        return new Vector2(ttgCamWidToAbsY * 2, ttgCamHeitToAbsY * 2);
+        float halfHeight = distance * Mathf.Tan(halfFOV);
+        float halfWidth = halfHeight * theCamera.aspect;
+        return new Vector2(halfWidth * 2, halfHeight * 2);
 
     }
     //topPos默认为左上角为原点
