@@ -30,10 +30,10 @@ public class ResUpdate : MonoBehaviour
     int updateCheckIndex = 0;
 
     bool isLocalZipFinish;
-    ThreadManager threadManger;
+    ThreadManager threadManager;
 
-    long LocalZipHaseFiles;
-    long LocalZipTotleFiles; 
+    long LocalZipDoneFiles;
+    long LocalZipTotalFiles; 
 
     void Start()
     {
@@ -91,14 +91,14 @@ public class ResUpdate : MonoBehaviour
             }
             else
             {
-                threadManger = gameObject.AddComponent<ThreadManager>();
+                threadManager = gameObject.AddComponent<ThreadManager>();
 
                 ThreadEvent ev = new ThreadEvent();
-                ev.Key = "UpdateUpziped";
+                ev.Key = NotiConst.UPDATE_UPZIPED;
                 ev.zipData = www.bytes; 
                 ev.evParams.Add(Util.DataPath);
                 ev.evParams.Add("ZIP_PASSWORD_PLACEHOLDER");
-                threadManger.AddEvent(ev, OnThreadZipedCompleted);
+                threadManager.AddEvent(ev, OnThreadZipedCompleted);
 
                 dlPanel.SetActive(true);
               
@@ -115,7 +115,7 @@ public class ResUpdate : MonoBehaviour
                 {
                     yield return new WaitForFixedUpdate();
                     //显示进度条
-                    float dlP = LocalZipTotleFiles > 0 ? LocalZipHaseFiles * 1f / LocalZipTotleFiles : 0f;
+                    float dlP = LocalZipTotalFiles > 0 ? LocalZipDoneFiles * 1f / LocalZipTotalFiles : 0f;
 
                     if (GlobalSettings._curLan == SystemLanguage.Chinese || GlobalSettings._curLan == SystemLanguage.ChineseSimplified || GlobalSettings._curLan == SystemLanguage.ChineseTraditional)
                     {
@@ -143,15 +143,15 @@ public class ResUpdate : MonoBehaviour
 
     void OnThreadZipedCompleted(NotiData data)
     {
-        if (data.evName == "UpdateUpziped")
+        if (data.evName == NotiConst.UPDATE_UPZIPED)
         {
             //解压完成结束解压操作
             isLocalZipFinish = true;
         }
-        else if (data.evName == "UpdateUpzipedProgress")
+        else if (data.evName == NotiConst.UPDATE_UPZIPED_PROGRESS)
         {
-            LocalZipHaseFiles = data.haseFiles;
-            LocalZipTotleFiles = data.totleFiles;
+            LocalZipDoneFiles = data.doneFiles;
+            LocalZipTotalFiles = data.totalFiles;
         }
     }
     //获取服务器上最新资源列表，检查本地资源跟最新资源的区别，下载更新
@@ -261,7 +261,7 @@ public class ResUpdate : MonoBehaviour
                   }
                   else
                   {
-                      float dlMB = (float)needDlLen / (1024f * 1024);
+                      float dlMB = needDlLen / (1024f * 1024);
                       dlTotalStr = StrUtils.getFloatToString(0f, dlMB, 2, false, 0.01f, 2) + "M";
                   }
                   dlPanel.SetActive(true);
@@ -347,8 +347,7 @@ public class ResUpdate : MonoBehaviour
         }
 
         //用来获取的缓存流,解压完成后赖进行写操作
-        MemoryStream stream = null;
-        stream = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
         long length = wr.ContentLength;
         long fileDlSize = 0;
         int size = 1024 * 1024; //下载1M
@@ -358,21 +357,21 @@ public class ResUpdate : MonoBehaviour
         {
             System.Threading.Tasks.Task<int> read = sIn.ReadAsync(buffer, 0, buffer.Length);
             while (!read.IsCompleted) yield return null;
-            int a = read.IsFaulted ? 0 : read.Result;
-            if (a <= 0) break;
-            fileDlSize += a;
-            stream.Write(buffer, 0, a);        //获取数据流
+            int count = read.IsFaulted ? 0 : read.Result;
+            if (count <= 0) break;
+            fileDlSize += count;
+            stream.Write(buffer, 0, count);        //获取数据流
 
-            haveDlLen += a;
+            haveDlLen += count;
             float dlP = haveDlLen * 1f / needDlLen;
             string haveDlStr;
             if (needDlLen < 1024 * 1024)
             {
-                haveDlStr = (haveDlLen / 1024).ToString() + "K"; ;
+                haveDlStr = (haveDlLen / 1024).ToString() + "K";
             }
             else
             {
-                float MB = (float)haveDlLen / (1024f * 1024);
+                float MB = haveDlLen / (1024f * 1024);
                 haveDlStr = StrUtils.getFloatToString(0f, MB, 2, false, 0.01f, 2) + "M";
             }
 
@@ -392,19 +391,19 @@ public class ResUpdate : MonoBehaviour
         stream.Position = 0;//会根据这个值判定，如果比流的总Byte数多时，zip就会解压不出数据
         
         //进行解压缩操作(压缩包数据流，解压到的目标文件夹，压缩密钥)
-        string extName = System.IO.Path.GetFileName(filename);
+        string bareName = Path.GetFileName(filename);
         string unzipFilePath = Util.DataPath + filename;
-        int filenameindex = unzipFilePath.LastIndexOf(extName);
-        unzipFilePath = unzipFilePath.Remove(filenameindex, extName.Length);
+        int filenameindex = unzipFilePath.LastIndexOf(bareName);
+        unzipFilePath = unzipFilePath.Remove(filenameindex, bareName.Length);
         //先解压到临时目录，与资源表md5一致的文件才放入数据目录
         string tempPath = Util.DataPath + "unziptemp/";
 
         try
         {
             CLeopardZip.ZipHelper.UnZip(stream, tempPath, "ZIP_PASSWORD_PLACEHOLDER");
-            if (Util.md5file(tempPath + extName) == needUpdateMd5[filename])
+            if (Util.md5file(tempPath + bareName) == needUpdateMd5[filename])
             {
-                File.Copy(tempPath + extName, unzipFilePath + extName, true);
+                File.Copy(tempPath + bareName, unzipFilePath + bareName, true);
             }
             else
             {

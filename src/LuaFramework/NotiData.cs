@@ -1,13 +1,13 @@
 namespace LuaFramework
 {
     /// <summary>
-    /// A ThreadManager report: evName says what happened; haseFiles/totleFiles give unzip progress.
+    /// A ThreadManager report: evName says what happened; doneFiles/totalFiles give unzip progress.
     /// </summary>
     public class NotiData
     {
         public string evName;
-        public long haseFiles;
-        public long totleFiles;
+        public long doneFiles;
+        public long totalFiles;
 
         public NotiData(string name)
         {

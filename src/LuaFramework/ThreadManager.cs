@@ -42,8 +42,8 @@ namespace LuaFramework
                 ZipHelper.UnZip(new MemoryStream(ev.zipData), (string)ev.evParams[0], (string)ev.evParams[1], (done, total) =>
                 {
                     NotiData data = new NotiData(NotiConst.UPDATE_UPZIPED_PROGRESS);
-                    data.haseFiles = done;
-                    data.totleFiles = total;
+                    data.doneFiles = done;
+                    data.totalFiles = total;
                     Post(() => func(data));
                 });
             }
