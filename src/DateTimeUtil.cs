@@ -23,8 +23,8 @@ public class DateTimeUtil {
 	public static int ConvertDateTimeToInt(DateTime time) {
 		DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
 		// Both sides are in local time, so the result is seconds since the local-time epoch; ticks
-		// are 100 ns, hence the divide by 10,000,000. The int cast wraps after 2038.
-		long t = (time.Ticks-startTime.Ticks)/10000000;
+		// are 100 ns, hence the divide by TicksPerSecond. The int cast wraps after 2038.
+		long t = (time.Ticks-startTime.Ticks)/TimeSpan.TicksPerSecond;
 		return (int)t;
 	}
 	
@@ -50,12 +50,11 @@ public class DateTimeUtil {
 	/// <returns></returns>
 	public static string TranslateTimeToString(long cdTime)
 	{
-		string strTime = string.Empty;
 		// Hours wrap at a day: 90061 seconds gives "01:01:01", the whole day is dropped.
 		int hour = (int)(cdTime % 86400) / 3600;
 		int minute = (int)(cdTime % 3600) / 60;
 		int second = (int)(cdTime % 60);
-		strTime = string.Format("{0:00}:{1:00}:{2:00}", hour, minute, second);
+		string strTime = string.Format("{0:00}:{1:00}:{2:00}", hour, minute, second);
 		return strTime;
 	}
 

@@ -14,7 +14,7 @@ public class DeviceInfoUtil{
 	}
 	
 	public static Vector2 GetScreenResolutions(){
-		// The initializer overwrites the zeros, giving the screen size in pixels.
-		return new Vector2(0,0){x=Screen.width,y=Screen.height};
+		// The screen size in pixels.
+		return new Vector2(Screen.width,Screen.height);
 	}
 }

@@ -38,7 +38,7 @@ public class EditorMapUI : MonoBehaviour {
                     DestroyImmediate(c.gameObject);
                 }
             }
-            GameObject obj = Instantiate(AllItems[realIndex], Data) as GameObject;
+            GameObject obj = Instantiate(AllItems[realIndex], Data);
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;
 
@@ -67,7 +67,7 @@ public class EditorMapUI : MonoBehaviour {
             }
             if (dataStr.Length > 0)
             {
-                string Date = (System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss"));
+                string Date = System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
                 var path = Application.dataPath + "/EditorMapData/Map-" + Date + ".txt";
                 // After the first save or a load, later saves overwrite the same file instead of
                 // making a new timestamped one.
@@ -84,19 +84,19 @@ public class EditorMapUI : MonoBehaviour {
 
         ReadDataBtn.onClick = (GameObject go) =>
         {
-            StaticDataManger.OpenSystemFile((dataStr) =>
+            StaticDataManger.OpenSystemFile((path) =>
             {
                 // Clears the old map first so loaded tiles do not stack on the existing ones.
                 ClearMapDataAndUI();
-                string testStr = StaticDataManger.ReadDataWithStrData(dataStr);
-                List<string> modelStrList = StaticDataManger.splitByStr(testStr, ",");
+                string dataStr = StaticDataManger.ReadDataWithStrData(path);
+                List<string> modelStrList = StaticDataManger.splitByStr(dataStr, ",");
                 // Reads the values two at a time, so an odd count or a non-numeric entry throws.
                 for (int i = 0; i < modelStrList.Count; i += 2)
                 {
                     int mapIndex = int.Parse(modelStrList[i]);
                     int itemIndex = int.Parse(modelStrList[i + 1]);
                     MapData[mapIndex] = itemIndex;
-                    GameObject go1 = Instantiate(AllItems[itemIndex], this.transform) as GameObject;
+                    GameObject go1 = Instantiate(AllItems[itemIndex], this.transform);
                     go1.transform.localScale = Vector3.one;
                     Vector2 pos = MapConfig.getUnitPosByIndex(mapIndex);
                     go1.transform.localPosition = MapConfig.getWorldPos(pos);
@@ -104,8 +104,8 @@ public class EditorMapUI : MonoBehaviour {
                     // and replaces it.
                     go1.name = "Model_" + (int)pos.x + "_" + (int)pos.y;
                 }
-                Path_text.text = "当前目录:" + dataStr;
-				Path_Str = dataStr;
+                Path_text.text = "当前目录:" + path;
+				Path_Str = path;
             });
         };
 
@@ -160,7 +160,7 @@ public class EditorMapUI : MonoBehaviour {
         {
 
             keydownTimes = NowTime;
-            Vector2 ModelWorldPos = Vector2.one;
+            Vector2 ModelWorldPos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(this.transform.GetComponent<RectTransform>(), Input.mousePosition, Camera.main, out ModelWorldPos);
             Debug.Log("pos:" + ModelWorldPos);
 
@@ -180,7 +180,7 @@ public class EditorMapUI : MonoBehaviour {
 
                 if (SelectItemIndex >= 0)
                 {
-                    GameObject go = Instantiate(AllItems[SelectItemIndex], this.transform) as GameObject;
+                    GameObject go = Instantiate(AllItems[SelectItemIndex], this.transform);
                     go.transform.localScale = Vector3.one;
                     go.transform.localPosition = MapConfig.getWorldPos(unitPos);
                     go.name = name;

@@ -87,8 +87,7 @@ public class LuaFuncUtil
 
     public static Rect CreateRect(float x, float y, float width, float height)
     {
-        Rect rect = new Rect(x, y, width, height);
-        return rect;
+        return new Rect(x, y, width, height);
     }
 
     public static Sprite SpriteCreate(Texture2D tex, float width, float height)
@@ -99,16 +98,16 @@ public class LuaFuncUtil
     //--- 为滚动栏添加回调 ---//
     public static void AddScrollRectCallback(GameObject go, LuaFunction luafunc)
     {
-        InfinityGridLayoutGroup rect = go.GetComponent<InfinityGridLayoutGroup>();
-        rect.addLuaCallback(luafunc);
+        InfinityGridLayoutGroup grid = go.GetComponent<InfinityGridLayoutGroup>();
+        grid.addLuaCallback(luafunc);
     }
 
     //--- 为输入栏添加编辑完成事件 ---//
     public static void SetInputEndEditListener(GameObject go, LuaFunction luafunc)
     {
-        InputField inpu = go.GetComponent<InputField>();
+        InputField inputField = go.GetComponent<InputField>();
         // Every call adds another listener; none are removed here.
-        inpu.onEndEdit.AddListener(delegate(string inputText) { luafunc.Call(inputText); });
+        inputField.onEndEdit.AddListener(delegate(string inputText) { luafunc.Call(inputText); });
     }
 
     public static int GetCharLen(string trim)
@@ -131,16 +130,14 @@ public class LuaFuncUtil
     #region Dotween相关函数
     public static Tweener PlayShakeScaleAnim(Transform shakeTrans, float duration, Vector3 strength)
     {
-        var twn = shakeTrans.DOShakeScale(duration, strength);
-        return twn;
+        return shakeTrans.DOShakeScale(duration, strength);
     }
     #endregion
 
     #region 编码相关函数
     public static string EncodingUTF8(TextAsset assetData)
     {
-        string strScript = Encoding.UTF8.GetString(assetData.bytes); //将此二进制转换为UTF-8编码字符串
-        return strScript;
+        return Encoding.UTF8.GetString(assetData.bytes); //将此二进制转换为UTF-8编码字符串
     }
     #endregion
 }

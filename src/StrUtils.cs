@@ -68,7 +68,7 @@ public class StrUtils
         if (index == 0)
         {
             buf.Remove(0, index + 1);
-            return intAry = new int[0];
+            return new int[0];
         }
 
         string desc;
@@ -196,7 +196,7 @@ public class StrUtils
         }
         // When the separator is missing, index is -1 and Substring throws.
         var index = objStr.IndexOf(indexStr);
-        return objStr = objStr.Substring(0, index).Trim();
+        return objStr.Substring(0, index).Trim();
     }
 
     public static string SubLastStr(string objStr, string indexStr = "-")
@@ -207,7 +207,7 @@ public class StrUtils
         }
         // When the separator is missing, index is -1 and the whole string is returned trimmed.
         var index = objStr.LastIndexOf(indexStr);
-        return objStr = objStr.Substring(index + 1, objStr.Length - (index + 1)).Trim();
+        return objStr.Substring(index + 1, objStr.Length - (index + 1)).Trim();
     }
 
     public static string subStrLen(String objStr, int len)
@@ -331,9 +331,8 @@ public class StrUtils
         string pattern = @"\{.*?\}";
         Regex reg = new Regex(pattern, RegexOptions.IgnoreCase);
         MatchCollection mc = reg.Matches(des);
-        mc = reg.Matches(des);
         foreach (Match match in mc)
-            strList.Add(match.Value.ToString());
+            strList.Add(match.Value);
         // Only the first {...} placeholder, and every copy of that same text, is replaced; input
         // with no braces throws.
         des = des.Replace(strList[0], replaceDes);
@@ -341,9 +340,9 @@ public class StrUtils
         return des;
     }
 
-    public static System.Collections.Generic.List<System.Collections.Generic.List<int>> getIntListList(string buf)
+    public static List<List<int>> getIntListList(string buf)
     {
-        System.Collections.Generic.List<System.Collections.Generic.List<int>> intListList = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
+        List<List<int>> intListList = new List<List<int>>();
         if (buf == null || buf.Equals(string.Empty))
         {
             return intListList;
@@ -353,7 +352,7 @@ public class StrUtils
         foreach (string str in strAry)
         {
             string s = str.Trim();
-            System.Collections.Generic.List<int> intAry = getIntAry3(s);
+            List<int> intAry = getIntAry3(s);
             intListList.Add(intAry);
         }
         return intListList;
