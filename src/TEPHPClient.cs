@@ -61,7 +61,7 @@ public class TEPHPClient : MonoBehaviour {
         if (_phpRequestList.Count > 0) {
             _InRequested = true;
             TEPHPRequest tempRequest = _phpRequestList[0];
-            WWW w = null;
+            WWW w;
             if (tempRequest.requestData != null) {
                 w = new WWW(tempRequest.requestHost, tempRequest.requestData);
             }
@@ -75,7 +75,7 @@ public class TEPHPClient : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
 
-            string result = string.Empty;
+            string result;
             int state = 1;
 
             if(w.error != null) {
@@ -137,9 +137,7 @@ public class TEPHPRequest {
         // The body is the base64 text of the buffer, sent as bytes; for example three bytes become
         // four characters.
         string base64String = System.Convert.ToBase64String(reqData.buffer);
-        byte[] requestData = System.Text.Encoding.Default.GetBytes(base64String);
-
-        this.requestData = requestData;
+        this.requestData = System.Text.Encoding.Default.GetBytes(base64String);
         this.requestHost = host;
         this.requestCbFun = cbFun;
 

@@ -45,9 +45,9 @@ public class ThirdPluginMgr : MonoBehaviour
 		}
 	}
 
-	public void PayFinish(string statue)
+	public void PayFinish(string status)
 	{
-		Util.CallMethod("ThirdPluginCtrl", "IappPayFinish", statue);
+		Util.CallMethod("ThirdPluginCtrl", "IappPayFinish", status);
 	}
 #endregion
 
@@ -77,9 +77,9 @@ public class ThirdPluginMgr : MonoBehaviour
 		return false;
 	}
 
-	public void PlayAdsFinish(string statue)
+	public void PlayAdsFinish(string status)
 	{
-		Util.CallMethod("ThirdPluginCtrl", "PlayAdsResult", statue);
+		Util.CallMethod("ThirdPluginCtrl", "PlayAdsResult", status);
 	}
 #endregion
 

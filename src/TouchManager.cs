@@ -24,7 +24,7 @@ public class TouchManager : MonoBehaviour
     private List<string> longTapEvents;
     private List<string> sampleTapEvents;
 
-    private bool startSingFinger = false;
+    private bool startSingleFinger = false;
     private int dragIndex = 0;
 
     private Vector2 gestureMovePos = Vector2.zero;
